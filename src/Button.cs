@@ -46,7 +46,7 @@ namespace TrailOfFearsPC
             spd = (Math.Abs(location.X - bDestination.X) / 100) + (Math.Abs(location.Y - bDestination.Y) / 100);
         }
 
-        public Button(Vector2 pos, string sprName, float newDepth, int newFrameWidth, int newFrameHeight, int newFrameRow, int newInterval, int newFrames)
+        public Button(Vector2 pos, string sprName, float newDepth, int newFrameWidth, int newFrameHeight, int newFrameRow = 0, int newInterval = 0, int newFrames = 0)
             : base(pos, sprName, newDepth, newFrameWidth, newFrameHeight, newFrameRow, newInterval, newFrames)
         {
             //just a copy of the constructor in the Obj class, for buttons

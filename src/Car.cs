@@ -78,7 +78,7 @@ namespace TrailOfFearsPC
             }
         }
 
-        public Car(Vector2 pos, string sprName, float newDepth, int newFrameWidth, int newFrameHeight, int newFrameRow, int newInterval, int newFrames)
+        public Car(Vector2 pos, string sprName, float newDepth, int newFrameWidth, int newFrameHeight, int newFrameRow = 0, int newInterval = 0, int newFrames = 0)
             : base(pos, sprName, newDepth, newFrameWidth, newFrameHeight, newFrameRow, newInterval, newFrames)
         {
             weapon = Weapon.gun;

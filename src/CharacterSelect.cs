@@ -91,8 +91,8 @@ namespace TrailOfFearsPC
             jobBox[6].text = "locksmith";
             jobBox[7].text = "roach wrangler";
 
-            item1 = new Item(Vector2.Zero, "Trail/Items", 0f, false);
-            item2 = new Item(Vector2.Zero, "Trail/Items", 0f, false);
+            item1 = new Item(Vector2.Zero, "Trail/items", 0f, false);
+            item2 = new Item(Vector2.Zero, "Trail/items", 0f, false);
         }
 
         public void Start()

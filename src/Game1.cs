@@ -49,6 +49,8 @@ namespace TrailOfFearsPC
         {
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferMultiSampling = true;
+            // MonoGame asks for 32 samples, which no display offers; XNA picked a supported count.
+            graphics.PreparingDeviceSettings += (s, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
             graphics.PreferredBackBufferHeight = window.Height;
             graphics.PreferredBackBufferWidth = window.Width;
             Content.RootDirectory = "Content";

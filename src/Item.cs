@@ -929,7 +929,7 @@ namespace TrailOfFearsPC
         /// Removes discardQuantity from the stack. When the count reaches zero or below, the slot
         /// is removed entirely, whatever amount was asked for.
         /// </summary>
-        public void Discard(int discardQuantity)
+        public void Discard(int discardQuantity = 1)
         {
             quantity = quantity - discardQuantity;
 

@@ -583,7 +583,7 @@ namespace TrailOfFearsPC
                     column = i - row * 5;
 
                     // Size slot I guess
-                    Item item = new Item(new Vector2(600 * row + 300, column * 100 + 150), "Trail/Items", .71f, false);
+                    Item item = new Item(new Vector2(600 * row + 300, column * 100 + 150), "Trail/items", .71f, false);
                     itemSlot[i] = item;
                     trailObjList.Add(item);
                 }
@@ -592,7 +592,7 @@ namespace TrailOfFearsPC
                 {
                     // Each sell slot is 100 pixels below the last. Slot 0 is at y 100 and slot 49
                     // at y 5000.
-                    Item item = new Item(new Vector2(610, 100 + (i * 100)), "Trail/Items", .69f, true);
+                    Item item = new Item(new Vector2(610, 100 + (i * 100)), "Trail/items", .69f, true);
                     sellSlot[i] = item;
                     trailObjList.Add(item);
                 }

@@ -58,7 +58,7 @@ namespace TrailOfFearsPC
             
         }
 
-        public Obj(Vector2 pos, String sprName, float newDepth, int newFrameWidth, int newFrameHeight, int newFrameRow, int newInterval, int newFrames)
+        public Obj(Vector2 pos, String sprName, float newDepth, int newFrameWidth, int newFrameHeight, int newFrameRow = 0, int newInterval = 0, int newFrames = 0)
         {
             location = pos;
             spriteName = sprName;
@@ -177,7 +177,7 @@ namespace TrailOfFearsPC
 
 
         //Width, height, row, frames until change, color, frame, amount of frames, effect
-        public void UpdateSprite(int newFrameWidth, int newFrameHeight, int newFrameRow, int newInterval, Color newColor, int newCurrentFrame, int newFrames, SpriteEffects newEffect){
+        public void UpdateSprite(int newFrameWidth, int newFrameHeight, int newFrameRow, int newInterval, Color newColor, int newCurrentFrame = 0, int newFrames = 0, SpriteEffects newEffect = SpriteEffects.None){
             frames = newFrames;
             interval = newInterval;
             color = newColor;

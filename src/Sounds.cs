@@ -44,6 +44,7 @@ namespace TrailOfFearsPC
         public static void Update()
         {
             SongChange();
+            audioEngine.Update();
             if (musicVolume < musicMaxVolume && songChange == false)
                 musicVolume += .005f;
             musicCategory.SetVolume(musicVolume);
