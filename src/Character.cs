@@ -251,7 +251,6 @@ namespace TrailOfFearsPC
             Items.partyMembers--;
             if(Items.partyMembers == 1)
                 Items.character[4].mood = 255;
-            // Nothing here stops a second call, which would decrement partyMembers again.
             stat = 0;
             obituary = true;
             living = false;

@@ -683,6 +683,7 @@ namespace TrailOfFearsPC
                 // For example, with 90 keys it is Roll(0, 30) + 9. Integer division makes both
                 // parts 0 when there are fewer than 3 keys.
                 rng = Items.Roll(0, Items.keys/3)+Items.keys/10;
+                Items.keys -= rng;
                 if (Items.partyMembers > 1)
                 {
                     ChooseWindowEnd(LostPrizeText() + "Everyone in your party seems to be OK. After you take an inventory of your items, you realize you are missing " + rng + " keys.", 400);
@@ -764,7 +765,6 @@ namespace TrailOfFearsPC
                         ChooseWindowEnd(LostPrizeText() + "You head back to the car and notice buzzards flying around it. When you return " + c.name + " is lying dead next to the vehicle.",400);
                         c.Death();
                     }
-                    c.Death(true);
                 }
                 else
                 {
@@ -1462,6 +1462,7 @@ namespace TrailOfFearsPC
                 }
                 if (button[0].clicked)
                 {
+                    EndEvent();
                     FightStart("Bandit",5,0,Items.Roll(-10,100),false,1);
                 }
             }
@@ -1560,7 +1561,7 @@ namespace TrailOfFearsPC
                     else if (rng <= 8)
                     {
                         Character c = RandomPartyMember();
-                        ChooseWindowEnd("You were going through the minefield and one exploded and injured everyone. " + c.name + " was mortally wounded, but you had enough medical skills and equipment to save " + c.hisHer + ".", 400);
+                        ChooseWindowEnd("You were going through the minefield and one exploded and injured everyone. " + c.name + " was mortally wounded, but you had enough medical skills and equipment to save " + c.himHer + ".", 400);
                         c.ChangeMood(false, 0, 50, 50);
                     }
                     else
@@ -1978,6 +1979,7 @@ namespace TrailOfFearsPC
                 {
                     // This is the only fight here that passes a nonzero damage value and an HP
                     // range that never goes below 75.
+                    EndEvent();
                     FightStart("Bandit", 5, 5, Items.Roll(75, 150), false, 1);
                 }
             }

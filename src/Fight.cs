@@ -395,12 +395,12 @@ namespace TrailOfFearsPC
                         // the turn passes to the enemy.
                         if (whosAttacking <= 4)
                         {
-                            // The next living member at or after whosAttacking is chosen. If none
-                            // is found, whosAttacking is left unchanged, and that member still
-                            // attacks. This search does not skip unconscious members.
+                            // The next living, conscious member at or after whosAttacking is
+                            // chosen. If none is found, whosAttacking is left unchanged, and that
+                            // member still attacks.
                             for (int i = whosAttacking; i < 5; i++)
                             {
-                                if (Items.character[i].living)
+                                if (Items.character[i].living && !Items.character[i].unconcious)
                                 {
                                     whosAttacking = i;
                                     i = 5;
@@ -1115,7 +1115,7 @@ namespace TrailOfFearsPC
             }
             cue = Sounds.soundBank.GetCue("punch");
             cue.Play();
-            Items.attackSpriteEnemy.timer = 0;
+            Items.attackSpritePlayer.timer = 0;
             Items.attackSpritePlayer.UpdateSprite(200, 300, 0, 60, Items.attackSpritePlayer.color, 0, 4, Items.attackSpritePlayer.effect);
             Items.attackSpritePlayer.alive = true;
         }
@@ -1127,7 +1127,7 @@ namespace TrailOfFearsPC
             }
             cue = Sounds.soundBank.GetCue("sword");
             cue.Play();
-            Items.attackSpriteEnemy.timer = 0;
+            Items.attackSpritePlayer.timer = 0;
             Items.attackSpritePlayer.UpdateSprite(200, 350, 250, 60, Items.attackSpritePlayer.color, 0, 5, Items.attackSpritePlayer.effect);
             Items.attackSpritePlayer.alive = true;
         }

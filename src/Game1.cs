@@ -461,13 +461,13 @@ namespace TrailOfFearsPC
             Fight.LoadContent(Content);
             if (Fight.tutorial == true)
             {
-                // In the tutorial, enemy health grows with the distance travelled. For example, a
-                // converted distance of 400 adds 400 / 40 = 10 HP.
-                Fight.Start(Tutorial.newEnemy, Tutorial.newEnemyFrameRow, Tutorial.newEnemyDmg, Tutorial.newEnemyHp + Trail.travelDistance / Trail.travelDistanceConverter / 40, Tutorial.newSlash);
+                Fight.Start(Tutorial.newEnemy, Tutorial.newEnemyFrameRow, Tutorial.newEnemyDmg, Tutorial.newEnemyHp, Tutorial.newSlash);
             }
             else
             {
-                Fight.Start(Trail.newEnemy, Trail.newEnemyFrameRow, Trail.newEnemyDmg, Trail.newEnemyHp, Trail.newSlash);
+                // On the trail, enemy health grows with the distance travelled. For example, a
+                // converted distance of 400 adds 400 / 40 = 10 HP.
+                Fight.Start(Trail.newEnemy, Trail.newEnemyFrameRow, Trail.newEnemyDmg, Trail.newEnemyHp + Trail.travelDistance / Trail.travelDistanceConverter / 40, Trail.newSlash);
             }
             gameState = GameState.Fight;
         }

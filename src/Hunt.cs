@@ -206,7 +206,7 @@ namespace TrailOfFearsPC
                 {
                     // Speed is multiplied by scale so nearer, larger animals cover more pixels per
                     // frame than distant ones.
-                    animalSpeed[i] = Items.Roll(-1, 1) * 4 * Items.animal[i].scale;
+                    animalSpeed[i] = Items.Roll(-1, 2) * 4 * Items.animal[i].scale;
                     animalSpeedReroll[i] = 0;
                 }
                 else if(animalSpeed[i] == 0)

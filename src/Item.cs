@@ -581,7 +581,7 @@ namespace TrailOfFearsPC
                     column = 1;
                     frameRow = 8;
                     useable = true;
-                    TypeCharacteristics("Truck", true, true, 0, 0, 0, 0, 0, true, true, true, "Using this item gets rid of your car and gives you a truck. The truck can hold a lot more cargo.", 100, 20);
+                    TypeCharacteristics("Truck", false, false, 0, 0, 0, 0, 0, true, true, true, "Using this item gets rid of your car and gives you a truck. The truck can hold a lot more cargo.", 100, 20);
                     plural = "trucks";
                     break;
                 case Type.roachFood:

@@ -67,8 +67,9 @@ namespace TrailOfFearsPC
 
             #region Click
 
-            // click is true only on the first frame A is held; it rearms when A is released.
-            if (GamePad.GetState(Items.controller).Buttons.A == ButtonState.Pressed && clickAllowed == true)
+            // click is true on the first frame A is held, and on every held frame while clickHold
+            // is set; it rearms when A is released.
+            if (GamePad.GetState(Items.controller).Buttons.A == ButtonState.Pressed && (clickAllowed == true || clickHold == true))
             {
                 click = true;
                 clickAllowed = false;

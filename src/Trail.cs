@@ -578,9 +578,6 @@ namespace TrailOfFearsPC
                 if (Items.vehicle == "truck" && Items.car.frameRow != 76) { VehicleChange("truck"); }
                 else if (Items.vehicle == "car" && Items.car.frameRow != 0) { VehicleChange("car"); }
 
-                if (Items.trailSpeed > 0)
-                { Items.eventIntervalTimer++; }
-
                 if (Items.EventInterval()) { EventRoll(); }
 
                 MovementUpdate(Items.trailSpeed);
@@ -2334,14 +2331,14 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
             }
 
             // The checkpoints test an exact kilometre, which stays true for every frame the car
-            // spends inside that kilometre. This cave call adds a full kilometre of distance so it
-            // cannot fire again on the next frame.
+            // spends inside that kilometre. The cult leader's cave is placed here and meets the
+            // car in EncounterUpdate.
             if (travelDistance / travelDistanceConverter == 200 && !popUp)
             {
-                MovementUpdate(travelDistanceConverter);
-                PopUp(cave, "You come across a cave and suddenly without saying anything " + Items.character[0].name
-                    + " ran inside the cavern. You stop the car and hear talking inside the cave.",
-                    ButtonState.runCultLeader, ButtonState.caveEnterCult);
+                Items.roadObj.location = new Vector2(-500, 117);
+                enterCave = EnterCave.CultLeader;
+                encounter = true;
+                Items.roadObj.UpdateSprite(160, 80, 0, 0, Items.roadObj.color, 0, 0, Items.roadObj.effect);
             }
             else if (travelDistance / travelDistanceConverter == 800)
             {
@@ -2581,6 +2578,7 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
             if (Items.events.openStore)
             {
                 Items.events.openStore = false;
+                city = City.None;
                 BuyScreenStart();
             }
         }
@@ -2752,6 +2750,7 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
                     {
                         o.frameRow = 360;
                     }
+                    Items.staticWalkBG.frameRow = 360;
                 }
             }
             else if (elevator == 2)
