@@ -100,6 +100,28 @@ namespace TrailOfFearsPC.Tests
             return (T)typeof(Game1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(game);
         }
 
+        /// <summary>A field of the object (or of the class, for a static one), private or not.</summary>
+        public static T Private<T>(object target, string name)
+        {
+            return (T)FieldOf(target, name).GetValue(target);
+        }
+
+        public static void SetPrivate(object target, string name, object value)
+        {
+            FieldOf(target, name).SetValue(target, value);
+        }
+
+        static FieldInfo FieldOf(object target, string name)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                if (f != null)
+                    return f;
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
         public static string GameState
         {
             get { return Run(() => Field<object>("gameState").ToString()); }
