@@ -147,7 +147,7 @@ namespace TrailOfFearsPC.Tests
         static SetButton setButton;
         static SetAxis setAxis;
 
-        public enum Button { A = 0, B = 1, X = 2, Y = 3, Back = 4, Start = 6, LB = 9, RB = 10 }
+        public enum Pad { A = 0, B = 1, X = 2, Y = 3, Back = 4, Start = 6, LB = 9, RB = 10 }
 
         static T Export<T>(IntPtr lib, string name)
         {
@@ -169,14 +169,14 @@ namespace TrailOfFearsPC.Tests
             Frames(3);
         }
 
-        public static void Hold(Button button, bool down)
+        public static void Hold(Pad button, bool down)
         {
             AttachPad();
             Run(() => setButton(pad, (int)button, (byte)(down ? 1 : 0)));
         }
 
         /// <summary>Holds a button for some frames, then releases it and lets two frames pass.</summary>
-        public static void Press(Button button, int frames = 4)
+        public static void Press(Pad button, int frames = 4)
         {
             Hold(button, true);
             Frames(frames);
@@ -212,7 +212,7 @@ namespace TrailOfFearsPC.Tests
         public static void Click(float x, float y)
         {
             MoveCursor(x, y);
-            Press(Button.A);
+            Press(Pad.A);
         }
         #endregion
 

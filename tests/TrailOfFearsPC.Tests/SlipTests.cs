@@ -86,21 +86,23 @@ namespace TrailOfFearsPC.Tests
         {
             int Health(int distance, bool tutorial)
             {
-                return Run(() =>
-                {
-                    Fight fight = Field<Fight>("Fight");
-                    WholeParty();
-                    Trail.travelDistance = distance;
-                    Trail.newEnemyHp = 20;
-                    Trail.newEnemyDmg = 0;
-                    fight.tutorial = tutorial;
-                    Instance.FightStart();
-                    fight.tutorial = false;
-                    return Private<int>(fight, "enemyMaxHP");
-                });
+                Fight fight = Field<Fight>("Fight");
+                // With no party counted, the enemy's rolled share of health is zero.
+                Items.partyMembers = 0;
+                Trail.travelDistance = distance;
+                Trail.newEnemyHp = 20;
+                Trail.newEnemyDmg = 0;
+                fight.tutorial = tutorial;
+                Instance.FightStart();
+                fight.tutorial = false;
+                return Private<int>(fight, "enemyMaxHP");
             }
-            Assert.Equal(10, Health(400 * 50, false) - Health(0, false));
-            Assert.Equal(15, Health(400 * 50, true));
+            Run(() =>
+            {
+                Assert.Equal(10, Health(400 * 50, false) - Health(0, false));
+                Assert.Equal(15, Health(400 * 50, true));
+                WholeParty();
+            });
             Run(() => { Trail.travelDistance = 0; Instance.MenuStart(); });
         }
     }
