@@ -105,5 +105,165 @@ namespace TrailOfFearsPC.Tests
             });
             Run(() => { Trail.travelDistance = 0; Instance.MenuStart(); });
         }
+    
+
+        [Fact]
+        public void OneButtonFightsEndTheirEventSoThePrizeIsGiven()
+        {
+            Run(() =>
+            {
+                foreach (EventClass.Choice choice in new[] { EventClass.Choice.BanditAmbush, EventClass.Choice.BarBandits })
+                {
+                    Items.events.StartEvent(choice);
+                    Items.events.on = false;
+                    Private<Button[]>(Items.events, "button")[0].clicked = true;
+                    if (choice == EventClass.Choice.BanditAmbush)
+                        Items.events.BanditAmbush();
+                    else
+                        Items.events.BarBandits();
+                    Assert.True(Items.events.fightStart);
+                    Assert.Equal(EventClass.Choice.None, Items.events.choice);
+                    Items.events.fightStart = false;
+                }
+            });
+        }
+
+        [Fact]
+        public void TheMinefieldSavesHimOrHer()
+        {
+            Run(() =>
+            {
+                bool saved = false;
+                for (int i = 0; i < 200; i++)
+                {
+                    WholeParty();
+                    Items.events.StartEvent(EventClass.Choice.Mines);
+                    Private<Button[]>(Items.events, "button")[1].clicked = true;
+                    Items.events.Mines();
+                    string text = Private<string>(Items.events, "text");
+                    Match save = Regex.Match(text, "save (\\w+)\\.$");
+                    if (save.Success)
+                    {
+                        saved = true;
+                        Assert.Contains(save.Groups[1].Value, new[] { "him", "her" });
+                    }
+                    Items.events.EndEvent();
+                }
+                Assert.True(saved);
+                WholeParty();
+            });
+        }
+
+        [Fact]
+        public void TheEventCountdownAdvancesOnceAMovingFrame()
+        {
+            Run(() => Instance.TrailStart());
+            Frames(3);
+            Run(() =>
+            {
+                Trail.pace = "Steady";
+                Trail.spd = 2;
+                Items.trailSpeed = 2;
+                Items.eventIntervalTimer = 0;
+            });
+            Frames(10);
+            Assert.Equal(11, Run(() => Items.eventIntervalTimer));
+            Run(() => Instance.MenuStart());
+        }
+
+        [Fact]
+        public void TheCultLeadersCaveIsPlacedAtKilometre200AndMetThere()
+        {
+            Run(() => Instance.TrailStart());
+            Run(() =>
+            {
+                Trail.travelDistance = 200 * Private<int>(Trail, "travelDistanceConverter");
+                Trail.TravelingEncounters();
+                Assert.False(Trail.popUp);
+                Assert.Equal(-500, Items.roadObj.location.X);
+                Items.roadObj.location.X = 1000;
+                Trail.EncounterUpdate();
+                Assert.True(Trail.popUp);
+                Assert.Same(Private<object>(Trail, "cave"), Items.pictureBlock.texture);
+                Assert.Equal("None", Private<object>(Trail, "enterCave").ToString());
+                Trail.EndPopUp();
+            });
+            Run(() => Instance.MenuStart());
+        }
+
+        [Fact]
+        public void ARoadsideMerchantOpensItsOwnStock()
+        {
+            Run(() => Instance.TrailStart());
+            Run(() =>
+            {
+                Assert.Equal("SaltLakeCity", Private<object>(Trail, "city").ToString());
+                Items.events.openStore = true;
+                Trail.EventUpdate();
+                Assert.True(Private<bool>(Trail, "trading"));
+                Assert.Equal("None", Private<object>(Trail, "city").ToString());
+            });
+            Run(() => Instance.MenuStart());
+        }
+
+        [Fact]
+        public void GoingUndergroundSwitchesTheStillBackgroundToo()
+        {
+            Run(() => Instance.TrailStart());
+            Run(() =>
+            {
+                Trail.elevator = 1;
+                Items.car.location.Y = 335;
+                Trail.ElevatorUpdate();
+                Assert.Equal(360, Items.walkBG[0].frameRow);
+                Assert.Equal(360, Items.staticWalkBG.frameRow);
+            });
+            Run(() => { Instance.TrailStart(); Instance.MenuStart(); });
+        }
+
+        [Fact]
+        public void AKnockedOutMemberDoesNotAttack()
+        {
+            Run(() => Instance.TrailStart());
+            Run(() =>
+            {
+                WholeParty();
+                Instance.FightStart();
+                Fight fight = Field<Fight>("Fight");
+                Items.character[1].unconcious = true;
+                SetPrivate(fight, "enemyHP", 10000);
+                SetPrivate(fight, "initialText", false);
+                fight.Attack();
+                Assert.StartsWith(Items.character[0].name + " ", Private<string>(fight, "text"));
+                SetPrivate(fight, "textTimer", 150);
+                fight.TextChange();
+                Assert.StartsWith(Items.character[2].name + " ", Private<string>(fight, "text"));
+                WholeParty();
+            });
+            Run(() => Instance.MenuStart());
+        }
+
+        [Fact]
+        public void TheHuntsRerollTurnsAnimalsBothWays()
+        {
+            Run(() => Instance.HuntStart());
+            Hunt hunt = Field<Hunt>("Hunt");
+            bool right = false;
+            for (int frame = 0; frame < 100 && !right; frame++)
+                right = Run(() =>
+                {
+                    int[] reroll = Private<int[]>(hunt, "animalSpeedReroll");
+                    float[] speed = Private<float[]>(hunt, "animalSpeed");
+                    bool seen = false;
+                    for (int i = 0; i < reroll.Length; i++)
+                    {
+                        seen |= reroll[i] == 0 && speed[i] > 0;
+                        reroll[i] = 249;
+                    }
+                    return seen;
+                });
+            Assert.True(right);
+            Run(() => Instance.MenuStart());
+        }
     }
 }
