@@ -124,7 +124,29 @@ namespace TrailOfFearsPC.Tests
 
         public static string GameState
         {
-            get { return Run(() => Field<object>("gameState").ToString()); }
+            get { return Run(() => State); }
+        }
+
+        /// <summary>The game state, read on the game thread.</summary>
+        public static string State
+        {
+            get { return Field<object>("gameState").ToString(); }
+        }
+
+        public static Trail TrailScreen
+        {
+            get { return Field<Trail>("Trail"); }
+        }
+
+        /// <summary>Brings back the whole party, living and awake.</summary>
+        public static void WholeParty()
+        {
+            foreach (Character c in Items.character)
+            {
+                c.living = true;
+                c.unconcious = false;
+            }
+            Items.partyMembers = Items.character.Length;
         }
 
         public static string SaveFile
@@ -213,6 +235,12 @@ namespace TrailOfFearsPC.Tests
         {
             MoveCursor(x, y);
             Press(Pad.A);
+        }
+
+        public static void Click(Obj target)
+        {
+            Vector2 at = Run(() => target.location);
+            Click(at.X, at.Y);
         }
         #endregion
 

@@ -7,14 +7,9 @@ namespace TrailOfFearsPC.Tests
 {
     public class SaveTests
     {
-        static Trail Trail
-        {
-            get { return Field<Trail>("Trail"); }
-        }
-
         static void SetRun(int distance, Item.Type first, int quantity, string profession, int keys, int mood, bool living, Item.Type weapon, int skill)
         {
-            Trail.travelDistance = distance;
+            TrailScreen.travelDistance = distance;
             foreach (Item item in Items.itemSlot)
                 item.TypeUpdate(Item.Type.none);
             Items.itemSlot[0].TypeUpdate(first);
@@ -36,7 +31,7 @@ namespace TrailOfFearsPC.Tests
 
         static void AssertRun(int distance, Item.Type first, int quantity, string profession, int keys, int mood, bool living, Item.Type weapon, int skill)
         {
-            Assert.Equal(distance, Trail.travelDistance);
+            Assert.Equal(distance, TrailScreen.travelDistance);
             Assert.Equal(first, Items.itemSlot[0].type);
             Assert.Equal(quantity, Items.itemSlot[0].quantity);
             Assert.Equal(Item.Type.none, Items.itemSlot[1].type);

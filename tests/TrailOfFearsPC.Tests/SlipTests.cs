@@ -7,21 +7,6 @@ namespace TrailOfFearsPC.Tests
     /// <summary>The slips mended in the trail, its events, the fights and the player's click.</summary>
     public class SlipTests
     {
-        static Trail Trail
-        {
-            get { return Field<Trail>("Trail"); }
-        }
-
-        static void WholeParty()
-        {
-            foreach (Character c in Items.character)
-            {
-                c.living = true;
-                c.unconcious = false;
-            }
-            Items.partyMembers = Items.character.Length;
-        }
-
         [Fact]
         public void TheTruckIsNeitherFoodNorWater()
         {
@@ -89,9 +74,9 @@ namespace TrailOfFearsPC.Tests
                 Fight fight = Field<Fight>("Fight");
                 // With no party counted, the enemy's rolled share of health is zero.
                 Items.partyMembers = 0;
-                Trail.travelDistance = distance;
-                Trail.newEnemyHp = 20;
-                Trail.newEnemyDmg = 0;
+                TrailScreen.travelDistance = distance;
+                TrailScreen.newEnemyHp = 20;
+                TrailScreen.newEnemyDmg = 0;
                 fight.tutorial = tutorial;
                 Instance.FightStart();
                 fight.tutorial = false;
@@ -103,7 +88,7 @@ namespace TrailOfFearsPC.Tests
                 Assert.Equal(15, Health(400 * 50, true));
                 WholeParty();
             });
-            Run(() => { Trail.travelDistance = 0; Instance.MenuStart(); });
+            Run(() => { TrailScreen.travelDistance = 0; Instance.MenuStart(); });
         }
     
 
@@ -161,8 +146,8 @@ namespace TrailOfFearsPC.Tests
             Frames(3);
             Run(() =>
             {
-                Trail.pace = "Steady";
-                Trail.spd = 2;
+                TrailScreen.pace = "Steady";
+                TrailScreen.spd = 2;
                 Items.trailSpeed = 2;
                 Items.eventIntervalTimer = 0;
             });
@@ -177,16 +162,16 @@ namespace TrailOfFearsPC.Tests
             Run(() => Instance.TrailStart());
             Run(() =>
             {
-                Trail.travelDistance = 200 * Private<int>(Trail, "travelDistanceConverter");
-                Trail.TravelingEncounters();
-                Assert.False(Trail.popUp);
+                TrailScreen.travelDistance = 200 * Private<int>(TrailScreen, "travelDistanceConverter");
+                TrailScreen.TravelingEncounters();
+                Assert.False(TrailScreen.popUp);
                 Assert.Equal(-500, Items.roadObj.location.X);
                 Items.roadObj.location.X = 1000;
-                Trail.EncounterUpdate();
-                Assert.True(Trail.popUp);
-                Assert.Same(Private<object>(Trail, "cave"), Items.pictureBlock.texture);
-                Assert.Equal("None", Private<object>(Trail, "enterCave").ToString());
-                Trail.EndPopUp();
+                TrailScreen.EncounterUpdate();
+                Assert.True(TrailScreen.popUp);
+                Assert.Same(Private<object>(TrailScreen, "cave"), Items.pictureBlock.texture);
+                Assert.Equal("None", Private<object>(TrailScreen, "enterCave").ToString());
+                TrailScreen.EndPopUp();
             });
             Run(() => Instance.MenuStart());
         }
@@ -197,11 +182,11 @@ namespace TrailOfFearsPC.Tests
             Run(() => Instance.TrailStart());
             Run(() =>
             {
-                Assert.Equal("SaltLakeCity", Private<object>(Trail, "city").ToString());
+                Assert.Equal("SaltLakeCity", Private<object>(TrailScreen, "city").ToString());
                 Items.events.openStore = true;
-                Trail.EventUpdate();
-                Assert.True(Private<bool>(Trail, "trading"));
-                Assert.Equal("None", Private<object>(Trail, "city").ToString());
+                TrailScreen.EventUpdate();
+                Assert.True(Private<bool>(TrailScreen, "trading"));
+                Assert.Equal("None", Private<object>(TrailScreen, "city").ToString());
             });
             Run(() => Instance.MenuStart());
         }
@@ -212,9 +197,9 @@ namespace TrailOfFearsPC.Tests
             Run(() => Instance.TrailStart());
             Run(() =>
             {
-                Trail.elevator = 1;
+                TrailScreen.elevator = 1;
                 Items.car.location.Y = 335;
-                Trail.ElevatorUpdate();
+                TrailScreen.ElevatorUpdate();
                 Assert.Equal(360, Items.walkBG[0].frameRow);
                 Assert.Equal(360, Items.staticWalkBG.frameRow);
             });
