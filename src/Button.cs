@@ -89,7 +89,9 @@ namespace TrailOfFearsPC
 
             else if (useable == false)
             {
-                // Unusable buttons are redrawn grey every frame and never become clicked.
+                // Unusable buttons are redrawn grey every frame and never become clicked; a click
+                // left from before they were greyed is dropped.
+                clicked = false;
                 color = Color.Gray;
                 textColor = Color.Gray;
                 frameRow = 0;

@@ -92,7 +92,7 @@ namespace TrailOfFearsPC.Tests
             for (int i = 0; i < max; i++)
                 if (Run(condition))
                     return;
-            Assert.Fail("condition not reached in " + max + " frames");
+            Assert.Fail("condition not reached in " + max + " frames (" + Run(() => State + ", guide " + Microsoft.Xna.Framework.GamerServices.Guide.IsVisible + ", saving " + Global.SaveDevice.IsBusy) + ")");
         }
 
         public static T Field<T>(string name)
@@ -237,9 +237,18 @@ namespace TrailOfFearsPC.Tests
             Press(Pad.A);
         }
 
+        /// <summary>Clicks the button where it is drawn, once it has come to rest.</summary>
         public static void Click(Obj target)
         {
-            Vector2 at = Run(() => target.location);
+            Vector2 at = Run(() => target.position);
+            for (int i = 0; i < 100; i++)
+            {
+                Frames(5);
+                Vector2 now = Run(() => target.position);
+                if (now == at)
+                    break;
+                at = now;
+            }
             Click(at.X, at.Y);
         }
         #endregion

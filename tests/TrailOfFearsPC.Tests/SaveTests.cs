@@ -64,6 +64,31 @@ namespace TrailOfFearsPC.Tests
         }
 
         [Fact]
+        public void ContinueRestoresTheRunSavedFromTheOptions()
+        {
+            Run(() => Instance.TrailStart());
+            Run(() => SetRun(500 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4));
+            Click(Items.wButton[2]);
+            Until(() => State == "Options");
+            Click(Items.optionButton[3]);
+            Until(() => State == "Menu");
+            SaveDone();
+
+            Run(() => SetRun(100 * 50, Item.Type.beans, 1, "thief", 1, 250, true, Item.Type.none, 0));
+            Click(Items.menuButton[0]);
+            Click(Items.playTypeButton[1]);
+            Until(() => State == "Trail");
+            Run(() =>
+            {
+                // Loading a run gives your own character back a full mood.
+                Assert.Equal(255, Items.character[4].mood);
+                Items.character[4].mood = 180;
+                AssertRun(500 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4);
+            });
+            Run(() => Instance.MenuStart());
+        }
+
+        [Fact]
         public void LoadDataWithoutAFileLeavesTheValues()
         {
             Run(() => { if (File.Exists(SaveFile)) File.Delete(SaveFile); });

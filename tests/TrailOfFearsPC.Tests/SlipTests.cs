@@ -88,7 +88,7 @@ namespace TrailOfFearsPC.Tests
                 Assert.Equal(15, Health(400 * 50, true));
                 WholeParty();
             });
-            Run(() => { TrailScreen.travelDistance = 0; Instance.MenuStart(); });
+            Run(() => { TrailScreen.travelDistance = 0; Items.inFight = false; Instance.MenuStart(); });
         }
     
 
@@ -187,6 +187,7 @@ namespace TrailOfFearsPC.Tests
                 TrailScreen.EventUpdate();
                 Assert.True(Private<bool>(TrailScreen, "trading"));
                 Assert.Equal("None", Private<object>(TrailScreen, "city").ToString());
+                TrailScreen.BuyScreenEnd();
             });
             Run(() => Instance.MenuStart());
         }
@@ -225,7 +226,7 @@ namespace TrailOfFearsPC.Tests
                 Assert.StartsWith(Items.character[2].name + " ", Private<string>(fight, "text"));
                 WholeParty();
             });
-            Run(() => Instance.MenuStart());
+            Run(() => { Items.inFight = false; Instance.MenuStart(); });
         }
 
         [Fact]
