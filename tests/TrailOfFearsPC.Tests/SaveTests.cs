@@ -53,14 +53,21 @@ namespace TrailOfFearsPC.Tests
         [Fact]
         public void SaveDataWritesTheFileAndLoadDataReadsItBack()
         {
-            Run(() => SetRun(60000, Item.Type.water, 7, "Doctor", 321, 3, false, Item.Type.sword, 4));
-            Run(() => Instance.SaveData());
+            Run(() =>
+            {
+                Instance.MenuStart();
+                SetRun(60000, Item.Type.water, 7, "Doctor", 321, 3, false, Item.Type.sword, 4);
+                Instance.SaveData();
+            });
             SaveDone();
             Assert.True(File.Exists(SaveFile));
 
-            Run(() => SetRun(0, Item.Type.beans, 1, "Thief", 1, 0, true, Item.Type.none, 0));
-            Run(() => Instance.LoadData());
-            Run(() => AssertRun(60000, Item.Type.water, 7, "Doctor", 321, 3, false, Item.Type.sword, 4));
+            Run(() =>
+            {
+                SetRun(0, Item.Type.beans, 1, "Thief", 1, 0, true, Item.Type.none, 0);
+                Instance.LoadData();
+                AssertRun(60000, Item.Type.water, 7, "Doctor", 321, 3, false, Item.Type.sword, 4);
+            });
         }
 
         [Fact]
@@ -92,9 +99,13 @@ namespace TrailOfFearsPC.Tests
         public void LoadDataWithoutAFileLeavesTheValues()
         {
             Run(() => { if (File.Exists(SaveFile)) File.Delete(SaveFile); });
-            Run(() => SetRun(2500, Item.Type.beans, 9, "Thief", 12, 1, true, Item.Type.none, 2));
-            Run(() => Instance.LoadData());
-            Run(() => AssertRun(2500, Item.Type.beans, 9, "Thief", 12, 1, true, Item.Type.none, 2));
+            Run(() =>
+            {
+                Instance.MenuStart();
+                SetRun(2500, Item.Type.beans, 9, "Thief", 12, 1, true, Item.Type.none, 2);
+                Instance.LoadData();
+                AssertRun(2500, Item.Type.beans, 9, "Thief", 12, 1, true, Item.Type.none, 2);
+            });
         }
 
         [Fact]
