@@ -74,9 +74,10 @@ namespace TrailOfFearsPC.Tests
         public void ContinueRestoresTheRunSavedFromTheOptions()
         {
             Run(() => Instance.TrailStart());
-            Run(() => SetRun(500 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4));
             Click(Items.wButton[2]);
             Until(() => State == "Options");
+            // The run is set while the options screen holds the trail still.
+            Run(() => SetRun(500 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4));
             Click(Items.optionButton[3]);
             Until(() => State == "Menu");
             SaveDone();
