@@ -78,7 +78,7 @@ namespace TrailOfFearsPC.Tests
 
             Click(Items.hButton);
             Until(() => State == "Trail");
-            Assert.True(Run(() => System.Linq.Enumerable.Sum(Items.itemSlot, s => s.type == Item.Type.meat ? s.quantity : 0)) > 0);
+            Assert.True(Count(Item.Type.meat) > 0);
             Run(() => Instance.MenuStart());
         }
 

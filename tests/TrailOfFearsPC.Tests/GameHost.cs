@@ -138,6 +138,12 @@ namespace TrailOfFearsPC.Tests
             get { return Field<Trail>("Trail"); }
         }
 
+        /// <summary>How many of the item the inventory holds, over all its slots.</summary>
+        public static int Count(Item.Type type)
+        {
+            return Run(() => System.Linq.Enumerable.Sum(Items.itemSlot, s => s.type == type ? s.quantity : 0));
+        }
+
         /// <summary>Brings back the whole party, living and awake.</summary>
         public static void WholeParty()
         {

@@ -13,11 +13,6 @@ namespace TrailOfFearsPC.Tests
             get { return Field<CharacterSelect>("CharacterSelect"); }
         }
 
-        static int Count(Item.Type type)
-        {
-            return Run(() => System.Linq.Enumerable.Sum(Items.itemSlot, s => s.type == type ? s.quantity : 0));
-        }
-
         [Fact]
         public void AChosenJobReachesTheTrailWithItsSupplies()
         {

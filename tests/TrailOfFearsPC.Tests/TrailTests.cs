@@ -9,11 +9,6 @@ namespace TrailOfFearsPC.Tests
     /// <summary>Travel, events, cities, the inventory, the map and the elevator, played with the pad.</summary>
     public class TrailTests
     {
-        static int Count(Item.Type type)
-        {
-            return Run(() => Items.itemSlot.Where(s => s.type == type).Sum(s => s.quantity));
-        }
-
         /// <summary>A new run with the party setup's supplies: roaches, food, water and keys.</summary>
         static void NewRun()
         {
