@@ -74,6 +74,46 @@ namespace TrailOfFearsPC.Tests
         }
 
         [Fact]
+        public void IllnessTakesThePartyAndTheLastDeathLosesTheGame()
+        {
+            NewRun();
+            Run(() =>
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    Items.character[i].dysentery = true;
+                    Items.character[i].dysenteryTimer = 200;
+                    Items.character[i].mood = 0;
+                }
+            });
+            for (int i = 0; i < 10 && Run(() => Items.partyMembers > 1 || TrailScreen.popUp); i++)
+            {
+                if (Run(() => TrailScreen.popUp))
+                    Click(Items.button[0]);
+                else
+                    Frames(10);
+            }
+            // The last one standing is the player, whose mood the last death filled.
+            Assert.Equal((1, 255), Run(() => (Items.partyMembers, Items.character[4].mood)));
+
+            // Alone and unhappy, the player falls ill; the illness is fatal at mood 50 or below.
+            Run(() => Items.character[4].mood = 0);
+            string told = "";
+            for (int i = 0; i < 100 && Run(() => State) == "Trail"; i++)
+            {
+                if (Run(() => TrailScreen.popUp))
+                {
+                    told = Run(() => Private<string>(TrailScreen, "TextBoxText"));
+                    Click(Items.button[0]);
+                }
+                else
+                    Frames(10);
+            }
+            Assert.StartsWith("You have died of", told);
+            Assert.Equal(("Menu", 0), Run(() => (State, TrailScreen.travelDistance)));
+        }
+
+        [Fact]
         public void AnEventsChoiceGivesItsOutcome()
         {
             NewRun();
