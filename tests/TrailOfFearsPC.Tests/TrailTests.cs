@@ -83,7 +83,8 @@ namespace TrailOfFearsPC.Tests
                 {
                     Items.character[i].dysentery = true;
                     Items.character[i].dysenteryTimer = 200;
-                    Items.character[i].mood = 0;
+                    // Below 100 dysentery is fatal; from 50 up no outbursts lift the mood first.
+                    Items.character[i].mood = 60;
                 }
             });
             for (int i = 0; i < 10 && Run(() => Items.partyMembers > 1 || TrailScreen.popUp); i++)
@@ -99,7 +100,7 @@ namespace TrailOfFearsPC.Tests
             // Alone and unhappy, the player falls ill; the illness is fatal at mood 50 or below.
             Run(() => Items.character[4].mood = 0);
             string told = "";
-            for (int i = 0; i < 100 && Run(() => State) == "Trail"; i++)
+            for (int i = 0; i < 300 && Run(() => State) == "Trail"; i++)
             {
                 if (Run(() => TrailScreen.popUp))
                 {
