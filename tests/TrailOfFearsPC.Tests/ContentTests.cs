@@ -47,10 +47,15 @@ namespace TrailOfFearsPC.Tests
             Assert.Equal(13, names.Length);
             foreach (string name in names)
             {
-                Cue cue = Run(() => { Cue c = Sounds.soundBank.GetCue(name); c.Play(); return c; });
-                Frames(1);
-                Assert.True(Run(() => cue.IsPlaying), name);
-                Run(() => cue.Stop(AudioStopOptions.Immediate));
+                // Checked at once: a stalled frame may outlast the short silent wave.
+                Assert.True(Run(() =>
+                {
+                    Cue cue = Sounds.soundBank.GetCue(name);
+                    cue.Play();
+                    bool playing = cue.IsPlaying;
+                    cue.Stop(AudioStopOptions.Immediate);
+                    return playing;
+                }), name);
             }
         }
 
