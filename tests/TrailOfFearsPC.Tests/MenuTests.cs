@@ -75,7 +75,6 @@ namespace TrailOfFearsPC.Tests
             Run(() => Instance.TrailStart());
             Click(Items.wButton[2]);
             Until(() => State == "Options");
-            Options options = Field<Options>("Options");
 
             Click(Items.cursorButton[3]);
             Assert.Equal(3, Run(() => Items.player.cursorChoice));
