@@ -156,7 +156,7 @@ namespace TrailOfFearsPC
             {
                 if (bullets > 0)
                 {
-                    Items.player.cursor.Y -= 100;
+                    Items.player.cursor.Y = Math.Max(Items.player.cursor.Y - 100, 0);
                     // The previous shot cue is stopped first so that fast shooting restarts the
                     // sound instead of layering it.
                     if (cue != null)
@@ -272,8 +272,9 @@ namespace TrailOfFearsPC
             animalCue = Sounds.soundBank.GetCue("fall");
             animalCue.Play();
 
-            // On a kill the cursor kicks up by 150, more than the 100 for a plain shot.
-            Items.player.cursor.Y -= 150;
+            // On a kill the cursor kicks up by 150, more than the 100 for a plain shot; either kick
+            // stops at the top edge, where the stick can still move it.
+            Items.player.cursor.Y = Math.Max(Items.player.cursor.Y - 150, 0);
 
             if(cue != null)
             {

@@ -61,10 +61,6 @@ namespace TrailOfFearsPC.Tests
             Until(() => State == "Hunt");
             Hunt hunt = Field<Hunt>("Hunt");
 
-            Run(() => Items.player.cursor = new Vector2(640, 20));
-            Press(Pad.A);
-            Assert.Equal((9, 0), Run(() => (hunt.bullets, hunt.meat)));
-
             int worth = Run(() =>
             {
                 int i = System.Array.FindIndex(Items.animal, a => a.location.X > 100 && a.location.X < 1180);
@@ -74,8 +70,13 @@ namespace TrailOfFearsPC.Tests
             });
             Press(Pad.A, 1);
             Assert.Equal(worth, Run(() => hunt.meat));
-            Assert.True(Run(() => hunt.bullets) < 9);
+            int bullets = Run(() => hunt.bullets);
+            Assert.True(bullets < 10);
 
+            // A shot near the top kicks the sight up, and the stick must still bring it down to End Hunt.
+            Run(() => Items.player.cursor = new Vector2(640, 20));
+            Press(Pad.A);
+            Assert.Equal((bullets - 1, worth), Run(() => (hunt.bullets, hunt.meat)));
             Click(Items.hButton);
             Until(() => State == "Trail");
             Assert.True(Count(Item.Type.meat) > 0);
