@@ -396,7 +396,9 @@ namespace TrailOfFearsPC
                 if (c.living)
                 { Items.partyMembers++; }
             }
-            Resume();
+            // The vehicle is placed for the replay below; Resume runs once the rows are set, as it
+            // picks the song and the still background from them.
+            VehicleChange(Items.vehicle);
             pace = "Stopped";
             Items.trailSpeed = 0;
 
@@ -441,6 +443,7 @@ namespace TrailOfFearsPC
 
             Items.walkBG[0].location = new Vector2(900, 215);
             Items.walkBG[1].location = new Vector2(0, Items.walkBG[0].location.Y);
+            Resume();
            
             
         }

@@ -76,8 +76,8 @@ namespace TrailOfFearsPC.Tests
             Run(() => Instance.TrailStart());
             Click(Items.wButton[2]);
             Until(() => State == "Options");
-            // The run is set while the options screen holds the trail still.
-            Run(() => SetRun(500 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4));
+            // The run, underground at 980 km, is set while the options screen holds the trail still.
+            Run(() => SetRun(980 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4));
             Click(Items.optionButton[3]);
             Until(() => State == "Menu");
             SaveDone();
@@ -91,8 +91,11 @@ namespace TrailOfFearsPC.Tests
                 // Loading a run gives your own character back a full mood.
                 Assert.Equal(255, Items.character[4].mood);
                 Items.character[4].mood = 180;
-                AssertRun(500 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4);
+                AssertRun(980 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4);
             });
+            // The song and the still background follow the cave rows that the load sets.
+            Until(() => !Sounds.songChange);
+            Assert.Equal(("cave4", 360), Run(() => (Sounds.musicCue.Name, Items.staticWalkBG.frameRow)));
             Run(() => Instance.MenuStart());
         }
 
