@@ -92,10 +92,9 @@ namespace TrailOfFearsPC.Tests
                 Assert.Equal(255, Items.character[4].mood);
                 Items.character[4].mood = 180;
                 AssertRun(980 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4);
+                // The song and the still background follow the cave rows that the load sets.
+                Assert.Equal(("cave4", 360), (Sounds.songChangeSong, Items.staticWalkBG.frameRow));
             });
-            // The song and the still background follow the cave rows that the load sets.
-            Until(() => !Sounds.songChange);
-            Assert.Equal(("cave4", 360), Run(() => (Sounds.musicCue.Name, Items.staticWalkBG.frameRow)));
             Run(() => Instance.MenuStart());
         }
 
