@@ -62,8 +62,10 @@ namespace TrailOfFearsPC.Tests
 
             Click(Items.wButton[1]);
             Click(Items.oButton[0]);
+            // The day below eats at the ration chosen here, whatever an earlier run left set.
+            Click(Items.oButton[4]);
             Click(Items.oButton[10]);
-            Assert.Equal(("Breakneck", 4), Run(() => (TrailScreen.pace, Items.trailSpeed)));
+            Assert.Equal(("Breakneck", 4, "Adequate"), Run(() => (TrailScreen.pace, Items.trailSpeed, TrailScreen.foodRationSize)));
 
             int beans = Count(Item.Type.beans);
             int day = Run(() => Items.day);
