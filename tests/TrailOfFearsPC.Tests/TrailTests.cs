@@ -79,6 +79,10 @@ namespace TrailOfFearsPC.Tests
         public void IllnessTakesThePartyAndTheLastDeathLosesTheGame()
         {
             NewRun();
+            // The bumpers stop the car at speed 0, so closing a pop-up does not drive on at the
+            // speed an earlier run left set, into the mishaps that travel rolls.
+            Press(Pad.LB);
+            Press(Pad.RB);
             Run(() =>
             {
                 for (int i = 0; i < 4; i++)
