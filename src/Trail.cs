@@ -324,6 +324,14 @@ namespace TrailOfFearsPC
                 c.mood = 255;
                 c.Equip(Item.Type.none);
                 c.living = true;
+                c.dysentery = false;
+                c.dysenteryTimer = 0;
+                c.dysenteryCured = false;
+                c.influenza = false;
+                c.influenzaTimer = 0;
+                c.influenzaInterval = 0;
+                c.influenzaSpread = false;
+                c.stat = 25;
             }
             city = City.SaltLakeCity;
                         Items.cityFG.frameRow = 360;
@@ -347,7 +355,10 @@ namespace TrailOfFearsPC
             Items.partyMembers = 5;
             Resume();
             pace = "Stopped";
+            spd = 0;
             Items.trailSpeed = 0;
+            foodRationSize = "Adequate";
+            waterRationSize = "Quenching";
 
             ItemUpdate();
 
@@ -400,6 +411,7 @@ namespace TrailOfFearsPC
             // picks the song and the still background from them.
             VehicleChange(Items.vehicle);
             pace = "Stopped";
+            spd = 0;
             Items.trailSpeed = 0;
 
             ItemUpdate();

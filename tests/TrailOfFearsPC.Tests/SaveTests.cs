@@ -73,11 +73,12 @@ namespace TrailOfFearsPC.Tests
         [Fact]
         public void ContinueRestoresTheRunSavedFromTheOptions()
         {
-            Run(() => Instance.TrailStart());
+            Run(() => { Instance.TrailStart(); Items.cityBG.location.X = 3000; });
+            Press(Pad.LB);
             Click(Items.wButton[2]);
             Until(() => State == "Options");
             // The run, underground at 980 km, is set while the options screen holds the trail still.
-            Run(() => SetRun(980 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4));
+            Run(() => SetRun(980 * 50, Item.Type.roach, 7, "cook", 321, 180, true, Item.Type.sword, 4));
             Click(Items.optionButton[3]);
             Until(() => State == "Menu");
             SaveDone();
@@ -91,10 +92,14 @@ namespace TrailOfFearsPC.Tests
                 // Loading a run gives your own character back a full mood.
                 Assert.Equal(255, Items.character[4].mood);
                 Items.character[4].mood = 180;
-                AssertRun(980 * 50, Item.Type.water, 7, "cook", 321, 180, true, Item.Type.sword, 4);
+                AssertRun(980 * 50, Item.Type.roach, 7, "cook", 321, 180, true, Item.Type.sword, 4);
                 // The song and the still background follow the cave rows that the load sets.
                 Assert.Equal(("cave4", 360), (Sounds.songChangeSong, Items.staticWalkBG.frameRow));
             });
+            // The saved run was moving; the loaded one stays stopped when Regulate closes.
+            Click(Items.wButton[1]);
+            Click(Items.oButton[10]);
+            Assert.Equal(("Stopped", 0), Run(() => (TrailScreen.pace, Items.trailSpeed)));
             Run(() => Instance.MenuStart());
         }
 

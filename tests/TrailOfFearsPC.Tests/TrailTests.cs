@@ -76,13 +76,50 @@ namespace TrailOfFearsPC.Tests
         }
 
         [Fact]
+        public void ANewGameAfterARunStartsStoppedWithTheFirstRationsAndAHealthyParty()
+        {
+            NewRun();
+            Press(Pad.LB);
+            Press(Pad.LB);
+            Click(Items.wButton[1]);
+            Click(Items.oButton[5]);
+            Click(Items.oButton[8]);
+            Click(Items.oButton[10]);
+            Run(() =>
+            {
+                Items.character[0].influenza = true;
+                Items.character[0].influenzaInterval = 100;
+                Items.character[1].dysentery = true;
+                Items.character[1].dysenteryCured = true;
+                Items.character[3].Death(false);
+                Instance.MenuStart();
+            });
+
+            Click(Items.menuButton[0]);
+            Click(Items.playTypeButton[0]);
+            // A click off the buttons skips the slides.
+            Click(1200, 700);
+            Until(() => State == "CharacterSelect");
+            CharacterSelect setup = Field<CharacterSelect>("CharacterSelect");
+            Click(Private<Button[]>(setup, "jobBox")[5]);
+            Click(Private<Button>(setup, "startButton"));
+            Until(() => State == "Tutorial");
+            Click(Items.wButton[3]);
+            Until(() => State == "Trail");
+            Assert.Equal(("Stopped", "Adequate", "Quenching"), Run(() => (TrailScreen.pace, TrailScreen.foodRationSize, TrailScreen.waterRationSize)));
+            Assert.True(Run(() => Items.character.All(c => !c.influenza && !c.influenzaSpread && !c.dysentery && !c.dysenteryCured && c.stat == 25)));
+
+            Click(Items.wButton[1]);
+            Click(Items.oButton[10]);
+            Frames(10);
+            Assert.Equal((0, 0, false), Run(() => (Items.trailSpeed, TrailScreen.travelDistance, TrailScreen.popUp)));
+            Run(() => Instance.MenuStart());
+        }
+
+        [Fact]
         public void IllnessTakesThePartyAndTheLastDeathLosesTheGame()
         {
             NewRun();
-            // The bumpers stop the car at speed 0, so closing a pop-up does not drive on at the
-            // speed an earlier run left set, into the mishaps that travel rolls.
-            Press(Pad.LB);
-            Press(Pad.RB);
             Run(() =>
             {
                 for (int i = 0; i < 4; i++)
