@@ -170,7 +170,7 @@ namespace TrailOfFearsPC
                 #region Moving X
                 // Snaps to the destination once within one step to avoid overshooting back and
                 // forth.
-                if (bDestination.X < location.X - speed)
+                if (bDestination.X < location.X - spd)
                     location.X -= spd;
 
                 else if (bDestination.X > location.X + spd)
@@ -181,7 +181,7 @@ namespace TrailOfFearsPC
                 #endregion
 
                 #region Moving Y
-                if (bDestination.Y < location.Y - speed)
+                if (bDestination.Y < location.Y - spd)
                     location.Y -= spd;
 
                 else if (bDestination.Y > location.Y + spd)

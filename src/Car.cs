@@ -351,7 +351,7 @@ namespace TrailOfFearsPC
             {
                 // Enemy gunfire only restarts its sound when the getaway car's cue is not playing,
                 // so enemy shots do not drown out the player's.
-                if ((player == false  && Items.GetAwayCar.cue != null && Items.GetAwayCar.cue.IsPlaying == false) || player == true)
+                if ((player == false  && (Items.GetAwayCar.cue == null || Items.GetAwayCar.cue.IsPlaying == false)) || player == true)
                 {
                     if (cue != null)
                         cue.Stop(AudioStopOptions.Immediate);

@@ -281,6 +281,8 @@ namespace TrailOfFearsPC
                 weapon.location = new Vector2(location.X - 76f, location.Y - 55f);
             else if (spriteName == "Trail/you")
                 weapon.location = new Vector2(location.X, location.Y + 90f);
+            else if (spriteName == "Trail/tutorialChar")
+                weapon.location = new Vector2(location.X + 85f, location.Y - 55f);
         }
 
         /// <summary>

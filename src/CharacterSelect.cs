@@ -333,7 +333,7 @@ namespace TrailOfFearsPC
             }
 
             //Confirm Entry
-            if (key == Keys.Enter || input.Length >= 9)
+            if (key == Keys.Enter || input.Length >= 8)
             {
                 // An empty entry keeps the prompt open, so Enter on a blank name does nothing and
                 // the old name stays.

@@ -769,6 +769,7 @@ namespace TrailOfFearsPC
                 else
                 {
                     ChooseWindowEnd("After the fight, you can't move and die out in the middle of nowhere before anyone finds you.",400);
+                    Items.character[4].Death(false);
                 }
             }
             // ChooseWindowEnd neither shows the box nor stops the car, so these three lines must
@@ -924,7 +925,13 @@ namespace TrailOfFearsPC
                     // fighting after the reveal.
                     if (step == 0)
                     {
-                        if (button[0].clicked)
+                        // As in Mines, a solo party gets the safe outcome, as no other member is
+                        // there to be taken.
+                        if (button[0].clicked && Items.partyMembers == 1)
+                        {
+                            ChooseWindowEnd("They give you some meat for free and have a nice dinner with you.", 400);
+                        }
+                        else if (button[0].clicked)
                         {
                             step = 1;
                             //cannabilism
@@ -1647,16 +1654,20 @@ namespace TrailOfFearsPC
                 string answerFour = "";
                 if (location.X >= Items.car.location.X && on)
                 {
-                    // Remembered questions are forgotten once more than ten have been recorded.
-                    // After that, any question can come up again.
+                    // Remembered questions are forgotten once more than ten have been recorded, that
+                    // is all eleven. After that, any question can come up again.
                     if (askedQuestions.Count > 10)
                     {
                         askedQuestions.Clear();
                     }
 
-                    int rng = Items.Roll(0, 10);
-                    // on is cleared before a question is picked, so this setup runs once per event
-                    // even if no question window opens.
+                    // A question already asked is rolled again, so a question window always opens.
+                    int rng = Items.Roll(0, 11);
+                    while (askedQuestions.Contains(rng))
+                    {
+                        rng = Items.Roll(0, 11);
+                    }
+                    // on is cleared before a question is picked, so this setup runs once per event.
                     on = false;
                     bool wasAsked = false;
                     if (rng == 0)

@@ -391,13 +391,17 @@ namespace TrailOfFearsPC
                     }
                     else if (partyAttack)
                     {
-                        // The party attacks one member per text advance. Once the index passes 4,
-                        // the turn passes to the enemy.
+                        // The party attacks one member per text advance, passing over members who
+                        // are dead or knocked out. Once the index passes 4, the turn passes to the
+                        // enemy.
+                        while (whosAttacking <= 4 && (!Items.character[whosAttacking].living || Items.character[whosAttacking].unconcious))
+                        {
+                            whosAttacking++;
+                        }
                         if (whosAttacking <= 4)
                         {
                             // The next living, conscious member at or after whosAttacking is
-                            // chosen. If none is found, whosAttacking is left unchanged, and that
-                            // member still attacks.
+                            // chosen.
                             for (int i = whosAttacking; i < 5; i++)
                             {
                                 if (Items.character[i].living && !Items.character[i].unconcious)
@@ -722,8 +726,8 @@ namespace TrailOfFearsPC
                 }
                 int dice = Items.Roll(0, 20);
                 // The enemy's attack depends on a roll. A roll of 18 or more adds 7 damage, 17
-                // misses, 16 takes off 4, and anything else deals normal damage. With an
-                // enemyDamage of 3, the 16 case gives -1, which would heal the player.
+                // misses, 16 takes off 4 but never goes below 0, and anything else deals normal
+                // damage.
                 if (dice >= 18)
                 {
                     int criticalDamage = enemyDamage + 7;
@@ -744,7 +748,7 @@ namespace TrailOfFearsPC
                 }
                 else if (dice == 16)
                 {
-                    int lowDamage = enemyDamage - 4;
+                    int lowDamage = Math.Max(enemyDamage - 4, 0);
                     text = enemy + " attacks " + player + " but barely hits doing " + lowDamage + " damage.";
                     HP -= lowDamage;
                     if (enemySlash)

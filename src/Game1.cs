@@ -682,11 +682,11 @@ namespace TrailOfFearsPC
             }
             else if (Items.optionButton[1].clicked == true)
             {
-                // The save only runs when the save cue is not already playing. This stops a held
+                // The save only runs when the last save cue is not still playing. This stops a held
                 // click from saving every frame.
-                cue = Sounds.soundBank.GetCue("save");
-                if (cue.IsPlaying == false)
+                if (cue == null || cue.IsPlaying == false)
                 {
+                    cue = Sounds.soundBank.GetCue("save");
                     cue.Play();
                     SaveData();
                 }

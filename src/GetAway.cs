@@ -71,9 +71,9 @@ namespace TrailOfFearsPC
             HealthUpdate();
             LinesUpdate();
             Items.GetAwayUpdate(gameTime);
-            // The stage also finishes when the player's car reaches X 2000; only an enemy count at
-            // zero counts as a win.
-            if (enemiesLeft == 0 || Items.GetAwayCar.location.X >= 2000)
+            // The stage also finishes when the player's car reaches X 2000; only an enemy count
+            // down to zero counts as a win.
+            if (enemiesLeft <= 0 || Items.GetAwayCar.location.X >= 2000)
             {
                 finish = true;
                 if (enemiesLeft <= 0)

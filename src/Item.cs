@@ -662,11 +662,17 @@ namespace TrailOfFearsPC
                 useable = true;
             }
             // Any real type may be bought or stolen. The none case turns both off, so an empty
-            // shop slot never offers either.
+            // shop slot never offers either, and a Steal button greyed while its slot was empty is
+            // made usable again here.
             if (type != Type.none)
             {
                 buyAllowed = true;
                 stealAllowed = true;
+                if (sellingItem == true)
+                {
+                    bSteal.useable = true;
+                    bSteal.color = Color.DarkRed;
+                }
             }
             // The column picks the frame within the row. Column 0 types and column 1 types share
             // row numbers, so the pair of column and row is what identifies a picture.
@@ -985,19 +991,19 @@ namespace TrailOfFearsPC
         {
             if (Items.keys >= price)
             {
-                Items.keys -= price;
-
                 // Filled slots are packed at the front, so a matching type is found before the
-                // first empty slot.
+                // first empty slot. The price is paid only when the goods find a slot.
                 for (int i = 0; i < Items.itemSlot.Length; i++)
                 {
                     if (Items.itemSlot[i].type == type)
                     {
+                        Items.keys -= price;
                         Items.itemSlot[i].quantity += quantity;
                         i = Items.itemSlot.Length;
                     }
                     else if (Items.itemSlot[i].type == Type.none)
                     {
+                        Items.keys -= price;
                         Items.itemSlot[i].TypeUpdate(type);
                         Items.itemSlot[i].quantity = quantity;
                         i = Items.itemSlot.Length;
@@ -1025,20 +1031,22 @@ namespace TrailOfFearsPC
             // harder.
             if (roll <= stealPercentage)
             {
-                Items.steal -= 5;
-                stolenSuccess = 25;
                 // This merges the goods into the first slot of the same type, or else puts them in
                 // the first empty slot. The loop ends by pushing i past the end. The same rule is
-                // used by Buy.
+                // used by Buy, and the steal counts only when the goods find a slot.
                 for (int i = 0; i < Items.itemSlot.Length; i++)
                 {
                     if (Items.itemSlot[i].type == type)
                     {
+                        Items.steal -= 5;
+                        stolenSuccess = 25;
                         Items.itemSlot[i].quantity += quantity;
                         i = Items.itemSlot.Length;
                     }
                     else if (Items.itemSlot[i].type == Type.none)
                     {
+                        Items.steal -= 5;
+                        stolenSuccess = 25;
                         Items.itemSlot[i].TypeUpdate(type);
                         Items.itemSlot[i].quantity = quantity;
                         i = Items.itemSlot.Length;

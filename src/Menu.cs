@@ -105,7 +105,7 @@ namespace TrailOfFearsPC
                     cameraMovement.X = -bounceSpd;
                 }
 
-                if (cameraMovement.Y == 0f || cameraMovement.X == 1f)
+                if (cameraMovement.Y == 0f || cameraMovement.Y == 1f)
                 {
                     cameraMovement.Y = bounceSpd;
                 }

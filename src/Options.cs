@@ -102,7 +102,7 @@ namespace TrailOfFearsPC
                 }
                 else if (i == 1)
                 {
-                    if (Sounds.musicMaxVolume != musicVolume && Items.rollerLine[i].clicked == false)
+                    if (Sounds.musicMaxVolume != musicVolume / 100 && Items.rollerLine[i].clicked == false)
                     {
                         // Slider values are 0..100 while XACT volumes are 0..1, so 60 on the
                         // slider becomes 0.6.
@@ -116,7 +116,7 @@ namespace TrailOfFearsPC
                 }
                 else if (i == 2)
                 {
-                    if (Sounds.musicMaxVolume != effectVolume && Items.rollerLine[i].clicked == false)
+                    if (Sounds.effectsMaxVolume != effectVolume / 100 && Items.rollerLine[i].clicked == false)
                     {
                         Sounds.effectsMaxVolume = effectVolume / 100;
                         Sounds.soundeffectVolume = effectVolume / 100;
@@ -129,11 +129,11 @@ namespace TrailOfFearsPC
 
         public void RollerStart()
         {
-            // Inverse of the mappings in RollerUpdate; frameWidth / 20 is integer division if
-            // frameWidth is an int, so the knob can land slightly left of the exact spot.
-            Items.roller[0].location.X = Items.rollerLine[0].location.X - (Items.rollerLine[0].frameWidth / 2) + (Items.rollerLine[0].frameWidth / 20) * (Items.player.Xspeed - 1);
-            Items.roller[1].location.X = Items.rollerLine[1].location.X - (Items.rollerLine[1].frameWidth / 2) + (Items.rollerLine[1].frameWidth / 100) * (Sounds.musicMaxVolume * 100);
-            Items.roller[2].location.X = Items.rollerLine[2].location.X - (Items.rollerLine[2].frameWidth / 2) + (Items.rollerLine[2].frameWidth / 100) * (Sounds.effectsMaxVolume * 100);
+            // Inverse of the mappings in RollerUpdate; the step is divided in floating point, so a
+            // line whose width is not a multiple of 100 reads back the same values.
+            Items.roller[0].location.X = Items.rollerLine[0].location.X - (Items.rollerLine[0].frameWidth / 2) + (Items.rollerLine[0].frameWidth / 20f) * (Items.player.Xspeed - 1);
+            Items.roller[1].location.X = Items.rollerLine[1].location.X - (Items.rollerLine[1].frameWidth / 2) + (Items.rollerLine[1].frameWidth / 100f) * (Sounds.musicMaxVolume * 100);
+            Items.roller[2].location.X = Items.rollerLine[2].location.X - (Items.rollerLine[2].frameWidth / 2) + (Items.rollerLine[2].frameWidth / 100f) * (Sounds.effectsMaxVolume * 100);
         }
 
         public void CursorSeleectUpdate()

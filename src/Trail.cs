@@ -336,7 +336,8 @@ namespace TrailOfFearsPC
             city = City.SaltLakeCity;
                         Items.cityFG.frameRow = 360;
             Items.cityBG.frameRow = 360;
-            // The first random event is allowed 50 km into the trip instead of after the usual 75.
+            // The random event counter starts at 50 km's worth, so the first random event comes 25
+            // km into the trip instead of after the usual 75.
             rndmEventInterval = travelDistanceConverter * 50;
             looseDays = 0;
             Items.day = 0;
@@ -949,7 +950,7 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
         {   
             PopUp(picture, text);
             // Two buttons are centred on x 640 with a 40 px gap between them.
-            Vector2 v = new Vector2(640 - (Items.button[0].frameWidth-20), 650);
+            Vector2 v = new Vector2(640 - (Items.button[0].frameWidth / 2 + 20), 650);
             ButtonShow(button1, Items.button[0], v);
             v.X += (Items.button[0].frameWidth +40);
             ButtonShow(button2, Items.button[1], v);
@@ -3800,7 +3801,7 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
             }
             else
             {
-                PopUp(trunk, "Someone left your trunk open and you lost " + rndmQ + " " + tempItem.plural + ".", ButtonState.continueOn);
+                PopUp(trunk, "Someone left your trunk open and you lost " + tempItem.quantity + " " + tempItem.plural + ".", ButtonState.continueOn);
                 tempItem.Discard(rndmQ);
             }
 
@@ -3836,14 +3837,16 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
             }
         }
         /// <summary>
-        /// Re-rolls until the result differs from notChar. Callers only use this with more than one
-        /// member alive (or more than two in CharacterAngry).
+        /// Re-rolls until the result differs from notChar. When no one of 0 to 3 but notChar is
+        /// alive, the player, character 4, is the other member.
         /// </summary>
         public Character RandomPartyMember(Character notChar)
         {
             Character c = RandomPartyMember();
             if (c != notChar)
             { return c; }
+            else if (Items.character.Take(4).Count(o => o.living) <= 1)
+            { return Items.character[4]; }
             else { return RandomPartyMember(notChar); }
         }
         public void CharacterUpdate()
@@ -3976,7 +3979,7 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
                     }
                     else
                     {
-                        PopUp(trunk, c.name + " morale is so low that " + c.heShe + " started freaking out and you lost " + rndmQ + " " + tempItem.plural + ".", ButtonState.continueOn);
+                        PopUp(trunk, c.name + " morale is so low that " + c.heShe + " started freaking out and you lost " + tempItem.quantity + " " + tempItem.plural + ".", ButtonState.continueOn);
                         tempItem.Discard(rndmQ);
                     }
 
@@ -4149,8 +4152,7 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
             if (type == "car")
             {
                 // Carrying capacity is 175 for the car and 250 for the truck, plus any weight
-                // bonus. The car's wheels are placed from the car's position at call time, and the
-                // car is then moved to x 1100, y 210.
+                // bonus. The car is moved to x 1100, y 210, and its wheels are placed from there.
                 Items.maxWeight = 175 + Items.weightIncrease;
                 Items.car.frameRow = 0;
                 Items.car.scale = 1.5f;
@@ -4158,9 +4160,9 @@ compFont.MeasureString("CHOOSE WHO GETS THE " + equip.text) / 2, 2, SpriteEffect
                 {
                     o.scale = 1.25f;
                 }
+                Items.car.location = new Vector2(1100, 210);
                 Items.wheel[0].location = new Vector2(Items.car.location.X - 59, Items.car.location.Y + 41);
                 Items.wheel[1].location = new Vector2(Items.car.location.X + 72, Items.car.location.Y + 41);
-                Items.car.location = new Vector2(1100, 210);
             }
             if (type == "truck")
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -955,9 +956,9 @@ namespace TrailOfFearsPC
         {
             PopUp(picture, text);
 
-            // Two buttons are centred around x 640. The first sits frameWidth minus 20 to the
+            // Two buttons are centred around x 640. The first sits half a frameWidth plus 20 to the
             // left, and the second a frameWidth plus 40 after it.
-            Vector2 t1 = new Vector2(640 - (Items.button[0].frameWidth - 20), 650);
+            Vector2 t1 = new Vector2(640 - (Items.button[0].frameWidth / 2 + 20), 650);
             ButtonShow(button1, Items.button[0], t1);
             t1.X += Items.button[0].frameWidth + 40;
 
@@ -1535,11 +1536,12 @@ namespace TrailOfFearsPC
 
         /// <summary>
         /// While roach food is active the chosen speed is tripled when the menu closes. Example:
-        /// Steady 2 becomes 6.
+        /// Steady 2 becomes 6. A speed already tripled (3, 6 or 12; the paces are 1, 2 and 4) is
+        /// kept, so closing the menu again without a new pace does not triple it again.
         /// </summary>
         public void OptionsMenuEnd()
         {
-            if (Items.roachFoodTimer > 0)
+            if (Items.roachFoodTimer > 0 && spd % 3 != 0)
             {
                 spd = spd * 3;
             }
@@ -1671,9 +1673,9 @@ namespace TrailOfFearsPC
                 #endregion
                 #region Pace Button Update
 
-                // Here a larger spd means faster trail movement, so Crawl's 4 is not the slowest
-                // value as its label would suggest.
-                if (Items.oButton[0].clicked) //Crawl
+                // A larger spd means faster trail movement. Items labels oButton[0] Breakneck and
+                // oButton[2] Crawling.
+                if (Items.oButton[0].clicked) //Breakneck
                 {
                     pace = Items.oButton[0].text;
                     spd = 4;
@@ -1683,7 +1685,7 @@ namespace TrailOfFearsPC
                     pace = Items.oButton[1].text;
                     spd = 2;
                 }
-                if (Items.oButton[2].clicked) //Breakneck
+                if (Items.oButton[2].clicked) //Crawling
                 {
                     pace = Items.oButton[2].text;
                     spd = 1;
@@ -3052,7 +3054,7 @@ namespace TrailOfFearsPC
                 }
                 else
                 {
-                    PopUp(trunk, "Someone left your trunk open and you lost " + discardAmount + " " + tempItem.plural + ".", ButtonState.continueOn);
+                    PopUp(trunk, "Someone left your trunk open and you lost " + tempItem.quantity + " " + tempItem.plural + ".", ButtonState.continueOn);
                     tempItem.Discard(discardAmount);
                 }
             }
@@ -3081,8 +3083,8 @@ namespace TrailOfFearsPC
         }
 
         /// <summary>
-        /// Retries until a member other than notChar is found. When notChar is the only one alive,
-        /// this never returns.
+        /// Retries until a member other than notChar is found. When no one of the four but notChar
+        /// is alive, character 4 is returned.
         /// </summary>
         public Character RandomPartyMember(Character notChar)
         {
@@ -3090,6 +3092,10 @@ namespace TrailOfFearsPC
             if (tIn != notChar)
             {
                 return tIn;
+            }
+            else if (Items.character.Take(4).Count(c => c.living) <= 1)
+            {
+                return Items.character[4];
             }
             else return RandomPartyMember(notChar);
         }
@@ -3195,7 +3201,7 @@ namespace TrailOfFearsPC
                         }
                         else
                         {
-                            PopUp(trunk, c.name + " morale is so low that " + c.heShe + " started freaking out and you lost " + discardAmount + " " + tempItem.plural + ".", ButtonState.continueOn);
+                            PopUp(trunk, c.name + " morale is so low that " + c.heShe + " started freaking out and you lost " + tempItem.quantity + " " + tempItem.plural + ".", ButtonState.continueOn);
                             tempItem.Discard(discardAmount);
                         }
                     }
@@ -3352,12 +3358,10 @@ namespace TrailOfFearsPC
                 {
                     c.scale = 1.25f;
                 }
+                // The car is moved first, as the truck is, so its wheels are placed from there.
+                Items.car.location = new Vector2(1100, 210);
                 Items.wheel[0].location = new Vector2(Items.car.location.X - 59, Items.car.location.Y + 41);
                 Items.wheel[1].location = new Vector2(Items.car.location.X + 72, Items.car.location.Y + 41);
-
-                // For the car, the wheels are placed from the car's old location before the car is
-                // moved. The truck sets the car location first.
-                Items.car.location = new Vector2(1100, 210);
             }
             if (type == "truck")
             {

@@ -70,8 +70,9 @@ namespace TrailOfFearsPC.Tests
             });
             Press(Pad.A, 1);
             Assert.Equal(worth, Run(() => hunt.meat));
+            // A kill costs one bullet.
             int bullets = Run(() => hunt.bullets);
-            Assert.True(bullets < 10);
+            Assert.Equal(9, bullets);
 
             // A shot near the top kicks the sight up, and the stick must still bring it down to End Hunt.
             Run(() => Items.player.cursor = new Vector2(640, 20));

@@ -113,6 +113,12 @@ namespace TrailOfFearsPC.Tests
             Assert.InRange(Run(() => options.musicVolume), 70, 80);
             Assert.Equal(Run(() => options.musicVolume) / 100, Run(() => Sounds.musicMaxVolume), 3);
 
+            // A line whose width is not a multiple of 100 places the knob where it reads back the same volume.
+            Run(() => { Items.rollerLine[1].frameWidth = 450; Sounds.musicMaxVolume = .6f; Instance.OptionsStart(); });
+            Frames(2);
+            Assert.Equal(60, Run(() => options.musicVolume));
+            Run(() => { Items.rollerLine[1].frameWidth = (int)width; Instance.OptionsStart(); });
+
             Click(Items.optionButton[0]);
             Until(() => State == "Menu");
         }

@@ -8,6 +8,54 @@ namespace TrailOfFearsPC.Tests
     public class SlipTests
     {
         [Fact]
+        public void TheShopTakesNoKeysForGoodsWithNoSlotAndLetsARestockedSlotBeStolen()
+        {
+            Run(() =>
+            {
+                for (int i = 0; i < Items.itemSlot.Length; i++)
+                {
+                    Items.itemSlot[i].TypeUpdate((Item.Type)(i + 1));
+                    Items.itemSlot[i].quantity = 1;
+                }
+                Item goods = Items.sellSlot[Items.sellSlot.Length - 1];
+                goods.TypeUpdate(Item.Type.crate, 10);
+                Items.keys = 100;
+                goods.Buy();
+                Assert.Equal(100, Items.keys);
+                foreach (Item slot in Items.itemSlot)
+                    slot.TypeUpdate(Item.Type.none);
+
+                // A shop slot updated while empty greys its Steal button; new stock makes it usable.
+                goods.TypeUpdate(Item.Type.none);
+                goods.alive = true;
+                goods.Update(new Microsoft.Xna.Framework.GameTime());
+                goods.TypeUpdate(Item.Type.crate, 10);
+                goods.Update(new Microsoft.Xna.Framework.GameTime());
+                Assert.True(goods.bSteal.useable);
+                goods.alive = false;
+            });
+        }
+
+        [Fact]
+        public void RoachFoodTriplesTheTutorialsPaceOnceHoweverOftenRegulateCloses()
+        {
+            Run(() => Instance.TutorialStart());
+            Run(() =>
+            {
+                Tutorial tutorial = Field<Tutorial>("Tutorial");
+                Items.weight = 0;
+                Items.roachFoodTimer = 750;
+                tutorial.spd = 2;
+                tutorial.OptionsMenuEnd();
+                tutorial.OptionsMenuEnd();
+                Assert.Equal(6, Items.trailSpeed);
+                Items.roachFoodTimer = 0;
+                Items.trailSpeed = 0;
+            });
+            Run(() => { Items.tutorial = false; Instance.MenuStart(); });
+        }
+
+        [Fact]
         public void TheTruckIsNeitherFoodNorWater()
         {
             Run(() =>
@@ -44,7 +92,50 @@ namespace TrailOfFearsPC.Tests
                     }
                 }
                 Assert.True(died && robbed);
+
+                // Alone, the worst outcome is the player's own death.
+                bool dead = false;
+                for (int i = 0; i < 200 && !dead; i++)
+                {
+                    WholeParty();
+                    for (int c = 0; c < 4; c++)
+                        Items.character[c].Death(false);
+                    Items.events.LostPrize("Bandit", 0);
+                    dead = Private<string>(Items.events, "text").Contains("you can't move and die");
+                    if (dead)
+                        Assert.Equal((false, 0), (Items.character[4].living, Items.partyMembers));
+                }
+                Assert.True(dead);
                 WholeParty();
+                Items.events.EndEvent();
+            });
+        }
+
+        [Fact]
+        public void ASoloDinnerEatsNoOneAndARepeatedQuizRollsAnotherQuestion()
+        {
+            Run(() =>
+            {
+                WholeParty();
+                for (int c = 0; c < 4; c++)
+                    Items.character[c].Death(false);
+                Items.events.StartEvent(EventClass.Choice.Inviting);
+                Items.events.on = false;
+                Private<Button[]>(Items.events, "button")[0].clicked = true;
+                Items.events.Inviting();
+                Assert.Equal((true, 1, EventClass.Choice.None), (Items.character[4].living, Items.partyMembers, Items.events.choice));
+                Items.events.EndEvent();
+                WholeParty();
+
+                Items.events.askedQuestions.Clear();
+                for (int q = 0; q < 10; q++)
+                    Items.events.askedQuestions.Add(q);
+                Items.events.StartEvent(EventClass.Choice.Quiz);
+                Items.events.location.X = Items.car.location.X;
+                Items.events.Quiz();
+                Assert.True(Items.events.choosing);
+                Assert.Equal(11, Items.events.askedQuestions.Count);
+                Items.events.askedQuestions.Clear();
                 Items.events.EndEvent();
             });
         }
@@ -114,6 +205,38 @@ namespace TrailOfFearsPC.Tests
         }
 
         [Fact]
+        public void TheLastMemberBesideThePlayerTurnsOnThePlayer()
+        {
+            Run(() => Instance.TrailStart());
+            Run(() =>
+            {
+                Tutorial tutorial = Field<Tutorial>("Tutorial");
+                for (int c = 1; c < 4; c++)
+                    Items.character[c].Death(false);
+                string player = Items.character[4].name;
+
+                // A failed snake bite, on the trail and in the tutorial, has the one member left stab the player.
+                SetPrivate(TrailScreen, "medicalItems", -100);
+                TrailScreen.SnakeBite();
+                Assert.Contains("stabbed " + player, Private<string>(TrailScreen, "TextBoxText"));
+                TrailScreen.EndPopUp();
+                SetPrivate(tutorial, "medicalItems", -100);
+                Items.character[0].alive = true;
+                tutorial.SnakeBite();
+                Assert.Contains("stabbed " + player, Private<string>(tutorial, "TextBoxText"));
+                tutorial.EndPopUp();
+
+                // Influenza spreads from that member to the player.
+                Items.character[0].influenza = true;
+                Items.character[0].influenzaSpread = true;
+                TrailScreen.CharacterUpdate();
+                Assert.True(Items.character[4].influenza);
+                TrailScreen.EndPopUp();
+            });
+            Run(() => { Instance.TrailStart(); Instance.MenuStart(); });
+        }
+
+        [Fact]
         public void TheMinefieldSavesHimOrHer()
         {
             Run(() =>
@@ -144,15 +267,19 @@ namespace TrailOfFearsPC.Tests
         {
             Run(() => Instance.TrailStart());
             Frames(3);
-            Run(() =>
+            int from = Run(() =>
             {
                 TrailScreen.pace = "Steady";
                 TrailScreen.spd = 2;
                 Items.trailSpeed = 2;
                 Items.eventIntervalTimer = 0;
+                return TrailScreen.travelDistance;
             });
             Frames(10);
-            Assert.Equal(11, Run(() => Items.eventIntervalTimer));
+            // Each moving frame drives 2 and counts 1, however many frames the game ran meanwhile.
+            (int timer, int distance) = Run(() => (Items.eventIntervalTimer, TrailScreen.travelDistance));
+            Assert.True(timer >= 10);
+            Assert.Equal((distance - from) / 2, timer);
             Run(() => Instance.MenuStart());
         }
 
@@ -224,6 +351,12 @@ namespace TrailOfFearsPC.Tests
                 SetPrivate(fight, "textTimer", 150);
                 fight.TextChange();
                 Assert.StartsWith(Items.character[2].name + " ", Private<string>(fight, "text"));
+                // With the last two knocked out too, the turn passes to the enemy.
+                Items.character[3].unconcious = true;
+                Items.character[4].unconcious = true;
+                SetPrivate(fight, "textTimer", 150);
+                fight.TextChange();
+                Assert.True(Private<bool>(fight, "enemyAttack"));
                 WholeParty();
             });
             Run(() => { Items.inFight = false; Instance.MenuStart(); });
