@@ -400,16 +400,6 @@ namespace TrailOfFearsPC
                         }
                         if (whosAttacking <= 4)
                         {
-                            // The next living, conscious member at or after whosAttacking is
-                            // chosen.
-                            for (int i = whosAttacking; i < 5; i++)
-                            {
-                                if (Items.character[i].living && !Items.character[i].unconcious)
-                                {
-                                    whosAttacking = i;
-                                    i = 5;
-                                }
-                            }
                             PlayerAttack(Items.character[whosAttacking]);
                             whosAttacking++;
                         }
