@@ -847,12 +847,11 @@ namespace TrailOfFearsPC
         /// </summary>
         public void LoadData()
         {
-            FileAction loader = null;
             try
             {
                 if (Global.SaveDevice.FileExists(Global.containerName, Global.fileName_options))
                 {
-                    Global.SaveDevice.Load(Global.containerName, Global.fileName_options, loader ?? (loader = stream =>
+                    Global.SaveDevice.Load(Global.containerName, Global.fileName_options, stream =>
                     {
                         using (var reader = new System.IO.StreamReader(stream))
                         {
@@ -884,17 +883,15 @@ namespace TrailOfFearsPC
                             Items.screenResolution.Width = int.Parse(reader.ReadLine());
                             Items.screenResolution.Height = int.Parse(reader.ReadLine());
                         }
-                    }));
+                    });
                 }
             }
             catch
             {
             }
-            return;
         }
         public void SaveData()
         {
-            FileAction save = null;
             // Saving only happens when Trail.elevator is 0, 3 or 6. At any other value the call
             // does nothing.
             if (Trail.elevator == 0 || Trail.elevator == 3 || Trail.elevator == 6)
@@ -906,7 +903,7 @@ namespace TrailOfFearsPC
                         // The write is asynchronous. Update pauses game logic while the device is
                         // busy, so the captured values are not changed during the write.
                         Global.SaveDevice.SaveAsync(Global.containerName,
-                                    Global.fileName_options, save ?? (save = stream =>
+                                    Global.fileName_options, stream =>
                         {
                             using (var writer = new System.IO.StreamWriter(stream))
                             {
@@ -933,14 +930,13 @@ namespace TrailOfFearsPC
                                 writer.WriteLine(Items.screenResolution.Width);
                                 writer.WriteLine(Items.screenResolution.Height);
                             }
-                        }));
+                        });
 
                     }
                 }
                 catch
                 {
                 }
-                return;
             }
         }
         public string GetKeyboardInput(string title, string description, string defaultText)
