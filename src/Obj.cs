@@ -200,8 +200,8 @@ namespace TrailOfFearsPC
             float dirLength = (float)Math.Cos(MathHelper.ToRadians(dir));
             float dirHeight = (float)Math.Sin(MathHelper.ToRadians(dir));
 
-            location.X += pix * (float)dirLength;
-            location.Y += pix * (float)dirHeight;
+            location.X += pix * dirLength;
+            location.Y += pix * dirHeight;
         }
 
         /// <summary>
@@ -212,16 +212,13 @@ namespace TrailOfFearsPC
             float subX = x - x2;
             float subY = y - y2;
 
-            float x1 = subX;
-            float y1 = subY;
-
-            float radians = MathHelper.ToDegrees((float)Math.Atan2(y1, x1));
+            float degrees = MathHelper.ToDegrees((float)Math.Atan2(subY, subX));
             // Subtracting 180 turns the angle of (x - x2, y - y2) into the angle of the opposite
             // vector.
-            radians = (radians - 180.0f) % 360.0f;
-            if (radians < 0.0f) radians += 360.0f;
+            degrees = (degrees - 180.0f) % 360.0f;
+            if (degrees < 0.0f) degrees += 360.0f;
 
-            return radians;
+            return degrees;
 
             
         }
