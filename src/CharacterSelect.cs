@@ -319,7 +319,7 @@ namespace TrailOfFearsPC
         void OnKeyDown(Keys key)
         {
             //Allow Letters
-            if ((int)key >= 65 && (int)key <= 90)
+            if (key >= Keys.A && key <= Keys.Z)
             {
                 // Appending the enum value adds its name, which for letter keys is the single
                 // capital letter, so names are always upper case.
