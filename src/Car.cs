@@ -389,13 +389,10 @@ namespace TrailOfFearsPC
 
         public void BulletUpdate(GameTime gameTime)
         {
-            Obj bullet;
-
             if (weapon == Weapon.gun)
             {
-                foreach (Obj B in bullets)
+                foreach (Obj bullet in bullets)
                 {
-                    bullet = B;
                     bullet.Update(gameTime);
                     bullet.pushTo(bullet.speed, bullet.rotation);
 
@@ -423,7 +420,7 @@ namespace TrailOfFearsPC
                     // segment 3 starts 100 pixels out.
                     for (int i = 0; i < bullets.Length; i++)
                     {
-                        bullet = bullets[i];
+                        Obj bullet = bullets[i];
                         bullet.UpdateSprite(25, 5, 36, 0, laserColor, 0, 0, SpriteEffects.None);
                         bullet.location = turret.location;
                         bullet.rotation = turret.rotation;
@@ -462,9 +459,8 @@ namespace TrailOfFearsPC
                     // A beam lasts 100 frames, then all segments are hidden.
                     if (laserTimer >= 100)
                     {
-                        foreach (Obj B in bullets)
+                        foreach (Obj bullet in bullets)
                         {
-                            bullet = B;
                             bullet.alive = false;
                         }
 

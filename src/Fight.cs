@@ -69,7 +69,7 @@ namespace TrailOfFearsPC
                     // truncated first. With enemyDmg 7 that term is 2, so each pass adds 2 *
                     // HCparty * 7. With four party members the passes add 56 + 42 + 28 + 14 = 140,
                     // and the +30 below makes 170.
-                    enemyMaxHP += (int)(20 / enemyDmg * HCparty * 7);
+                    enemyMaxHP += 20 / enemyDmg * HCparty * 7;
                     HCparty--;
                 }
             }
@@ -261,8 +261,8 @@ namespace TrailOfFearsPC
                 TextBoxOn = false;
                 int enemyS = 10;
                 int playerS = 10;
-                Items.playerPic.location.X -= (float)playerS;
-                Items.enemyPic.location.X += (float)enemyS;
+                Items.playerPic.location.X -= playerS;
+                Items.enemyPic.location.X += enemyS;
                 // The intro ends once the enemy reaches x 900. Then the panels appear and the
                 // opening line is typed.
                 if (Items.enemyPic.location.X >= 900)

@@ -151,7 +151,7 @@ namespace TrailOfFearsPC
                 // remain, so the last kills need no new spawns.
                 if (c.dead == true && c.location.X >= 2000 && enemiesLeft > 3 && c.spawnTimer == 0)
                 {
-                    int i = Items.Roll(0, 2); ;
+                    int i = Items.Roll(0, 2);
                     int r = Items.Roll(0, 10);
                     Car.Weapon weap;
                     // Rolls above 6 on Roll(0, 10) give a laser, the rest a gun.

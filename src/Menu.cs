@@ -91,7 +91,7 @@ namespace TrailOfFearsPC
             {
                 bounce = true;
                 stop.X = Items.standingCool.position.X;
-                cameraMovement = new Vector2((float)Items.Roll(-1, 1), (float)Items.Roll(-1, 1));
+                cameraMovement = new Vector2(Items.Roll(-1, 1), Items.Roll(-1, 1));
 
 
                 
@@ -139,14 +139,14 @@ namespace TrailOfFearsPC
                 }
 
                 // The background moves at half the camera speed, so it drifts less than the title.
-                bounceSpdBG.X = (float)cameraMovement.X / 2;
-                bounceSpdBG.Y = (float)cameraMovement.Y / 2;
+                bounceSpdBG.X = cameraMovement.X / 2;
+                bounceSpdBG.Y = cameraMovement.Y / 2;
 
                 Items.standingCoolBG.location.X += bounceSpdBG.X;
                 Items.standingCoolBG.location.Y += bounceSpdBG.Y;
 
-                Items.Camera.X += (float)cameraMovement.X;
-                Items.Camera.Y += (float)cameraMovement.Y;
+                Items.Camera.X += cameraMovement.X;
+                Items.Camera.Y += cameraMovement.Y;
             }
 
             Items.MenuUpdate(gameTime);

@@ -77,7 +77,6 @@ namespace TrailOfFearsPC
 
         public void RollerUpdate()
         {
-            int num = 0;
             for (int i = 0; i < Items.rollerLine.Length; i++)
             {
                 if (Items.rollerLine[i].clicked == true)
@@ -97,8 +96,7 @@ namespace TrailOfFearsPC
                     }
                     // Knob offset from the line's left edge scaled to 0..20, then +1: at the left
                     // edge speed is 1, at the far end 21.
-                    num = (int)((Items.roller[i].location.X - (Items.rollerLine[i].location.X - Items.rollerLine[i].frameWidth / 2)) * 20f / Items.rollerLine[i].frameWidth);
-                    cursorSpeed = num + 1;
+                    cursorSpeed = (int)((Items.roller[i].location.X - (Items.rollerLine[i].location.X - Items.rollerLine[i].frameWidth / 2)) * 20f / Items.rollerLine[i].frameWidth) + 1;
                 }
                 else if (i == 1)
                 {
@@ -111,8 +109,7 @@ namespace TrailOfFearsPC
                     }
                     // Same mapping as the cursor slider but to 0..100, truncated to a whole
                     // number.
-                    num = (int)((Items.roller[i].location.X - (Items.rollerLine[i].location.X - Items.rollerLine[i].frameWidth / 2)) * 100f / Items.rollerLine[i].frameWidth);
-                    musicVolume = num;
+                    musicVolume = (int)((Items.roller[i].location.X - (Items.rollerLine[i].location.X - Items.rollerLine[i].frameWidth / 2)) * 100f / Items.rollerLine[i].frameWidth);
                 }
                 else if (i == 2)
                 {
@@ -121,8 +118,7 @@ namespace TrailOfFearsPC
                         Sounds.effectsMaxVolume = effectVolume / 100;
                         Sounds.soundeffectVolume = effectVolume / 100;
                     }
-                    num = (int)((Items.roller[i].location.X - (Items.rollerLine[i].location.X - Items.rollerLine[i].frameWidth / 2)) * 100f / Items.rollerLine[i].frameWidth);
-                    effectVolume = num;
+                    effectVolume = (int)((Items.roller[i].location.X - (Items.rollerLine[i].location.X - Items.rollerLine[i].frameWidth / 2)) * 100f / Items.rollerLine[i].frameWidth);
                 }
             }
         }
