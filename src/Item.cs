@@ -1018,7 +1018,7 @@ namespace TrailOfFearsPC
         public void Sell(int sellingPrice)
         {
             Items.keys += sellingPrice;
-            this.Discard(1);
+            Discard(1);
 
         }
 

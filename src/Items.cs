@@ -44,7 +44,7 @@ namespace TrailOfFearsPC
         /// The overlay reaches 500 pixels past every edge of the 1280x720 screen, giving (-500,
         /// -500, 2280, 1720), so it still covers the view when things are offset.
         /// </summary>
-        public static Rectangle darknessRectangle = new Rectangle(-500, -500, (int)1280 + (500 * 2), (int)720 + (500 * 2));
+        public static Rectangle darknessRectangle = new Rectangle(-500, -500, 1280 + (500 * 2), 720 + (500 * 2));
 
         public static int trailSpeed = 1;
         public static int roachFoodTimer = 0;
@@ -430,9 +430,9 @@ namespace TrailOfFearsPC
                 // Based on the amount of characters in the party there are five different choices
                 for (int i = 0; i < button.Length; i++)
                 {
-                    Obj bButton = new Button(new Vector2(0,0), "Trail/button", .91f);
+                    Button bButton = new Button(new Vector2(0,0), "Trail/button", .91f);
                     bButton.stationary = true;
-                    button[i] = (Button)bButton;
+                    button[i] = bButton;
                     trailObjList.Add(bButton);
                 }
 
@@ -1042,7 +1042,7 @@ namespace TrailOfFearsPC
             {
                 // Enemy cars start off the right edge, 300 apart at x 1280, 1580, 1880 and 2180,
                 // at a random y from 200 to 699.
-                Car car = new Car(new Vector2(((float)z * 300) + 1280, 200 + (float)Items.Roll(0, 500)), "GetAway/car", .3f, 150, 75);
+                Car car = new Car(new Vector2((z * 300) + 1280, 200 + Items.Roll(0, 500)), "GetAway/car", .3f, 150, 75);
                 car.weapon = Car.Weapon.laser;
                 getAwayObjList.Add(car);
                 enemyCar[z] = car;

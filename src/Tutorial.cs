@@ -378,7 +378,7 @@ namespace TrailOfFearsPC
                 Items.roachFoodTimer--;
                 if (Items.roachFoodTimer == 0)
                 {
-                    spd = (int)(spd / 2);
+                    spd = spd / 2;
                     Items.trailSpeed = spd;
                 }
             }
